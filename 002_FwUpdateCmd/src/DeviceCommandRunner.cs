@@ -399,7 +399,7 @@ namespace FwUpdateCmd
                         foreach (var device in (from device in port select device.Value))
                         {
 
-                            if (FwUpdateCMD.FwUpdateCmdV2.TBT_CONTROLLER_FIRST == device.PositionInChain)
+                            if (FwcmTbtControllerChain_First == device.PositionInChain)
                             {
                                 if (!String.IsNullOrEmpty(device.UUID))
                                 {

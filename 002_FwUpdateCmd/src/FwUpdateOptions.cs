@@ -1,11 +1,11 @@
-namespace FwUpdateCmd
+namespace FwUpdateCMD
 {
-    class FwUpdateOptions
+    static class FwUpOptions
     {
-        public bool NoGui;
-        public bool ForceIt;
+        public static bool NoGui;
+        public static bool ForceIt;
 
-        public bool PassiveDisconnect;
+        public static bool PassiveDisconnect;
         
     }
 }

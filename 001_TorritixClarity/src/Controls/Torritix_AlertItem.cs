@@ -53,7 +53,7 @@ namespace Torritix.Clarity.Controls
             HyperlinkProperty =
             DependencyProperty.Register("Hyperlink",
                                         typeof(AlertCommand),
-                                        typeof(Torritix_Alert),
+                                        typeof(Torritix_AlertItem),
                                         new FrameworkPropertyMetadata(null));
 
             FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(Torritix_AlertItem),
