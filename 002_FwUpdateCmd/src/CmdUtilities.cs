@@ -43,7 +43,7 @@ namespace FwUpdateCmd
                 return list;
             });
 
-            Console.WriteLine(lines[0]);
+            Console.WriteLine(lines.FirstOrDefault());
             var indentFormatString = "{0," + indentation + "}{1}";
             foreach (string line in lines.Skip(1))
             {

@@ -110,10 +110,10 @@ namespace FwUpdateCmd
             var controllers = SdkTbtController.GetControllers();
 
             // Reads a fresh list rather than the cached one, and takes the entry at position 1 in
-            // the dictionary's enumeration order.
-            var ControllerID_02 = controllers.ElementAt(1).Key;
+            // the dictionary's enumeration order; with fewer than two controllers nothing is reported.
+            var ControllerID_02 = controllers.ElementAtOrDefault(1).Key;
 
-            if (Utilities.IsSupported(ControllerID_02))
+            if (ControllerID_02 != null && Utilities.IsSupported(ControllerID_02))
             {
                 Console.WriteLine(controllers.ElementAt(1).Key);
             }

@@ -221,6 +221,7 @@ namespace FwUpdateCmd
                 foreach (var controller in SdkTbtController.GetControllers())
                 {
                     NvmVersion = controller.Value.GetCurrentNvmVersion();
+                    NvmVersionStr = controller.Value.GetCurrentFullNvmVersion();
                 }
             }
             else
@@ -243,7 +244,7 @@ namespace FwUpdateCmd
 
         internal void FWUpdateSalomon(string[] args)
         {
-            Console.WriteLine("TORRITIX SDK FwUpdateCmd.exe,  FWUpdateSalomon(), " + args);
+            Console.WriteLine("TORRITIX SDK FwUpdateCmd.exe,  FWUpdateSalomon(), " + string.Join(" ", args));
 
             string[] CmdLineArray = { "", "", "" };
 

@@ -29,6 +29,9 @@ namespace FwUpdateCmd.Tests
             using var machine = Standard();
 
             Assert.Equal(new[] { "C1" }, Lines(machine.Run("EnumControllers2").Output));
+
+            using var single = new TestMachine(new[] { Controller("C0", "36.1") }, new object[0]);
+            Assert.Equal((0, ""), single.Run("EnumControllers2"));
         }
 
         [Fact]

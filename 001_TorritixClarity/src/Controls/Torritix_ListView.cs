@@ -148,7 +148,7 @@ namespace Torritix.Clarity.Controls
         private void Sort(GridViewColumn newSortByColumn, ListSortDirection? newDirection = null)
         {
             ICollectionView dataView = null;
-            if (newSortByColumn == null || newSortByColumn.Header as GridViewColumnHeader == null)
+            if (newSortByColumn == null)
             {
                 dataView = CollectionViewSource.GetDefaultView(ItemsSource);
                 if (dataView != null)
@@ -160,7 +160,7 @@ namespace Torritix.Clarity.Controls
                     // clear the column currently sorted by
                     if (null != _currentSortByColumn)
                     {
-                        ((GridViewColumnHeader)_currentSortByColumn.Header).Tag = null;
+                        if (_currentSortByColumn.Header is GridViewColumnHeader oldHeader) oldHeader.Tag = null;
                         _currentSortByColumn = null;
                     }
 
@@ -174,14 +174,15 @@ namespace Torritix.Clarity.Controls
             }
 
             // When switching to another column we clear the tag on last column
-            if (newSortByColumn != _currentSortByColumn && _currentSortByColumn != null)
+            if (newSortByColumn != _currentSortByColumn && _currentSortByColumn?.Header is GridViewColumnHeader lastHeader)
             {
-                ((GridViewColumnHeader)_currentSortByColumn.Header).Tag = null;
+                lastHeader.Tag = null;
             }
 
             // Sorting by multiple columns is not supported
 
-            var headerWithGlyphs = (GridViewColumnHeader)newSortByColumn.Header;
+            // A plain-text header has no header object of its own to carry the glyph, so a spare one takes its tag
+            var headerWithGlyphs = newSortByColumn.Header as GridViewColumnHeader ?? new GridViewColumnHeader();
             // Work with the requested sort direction or toggle sort to that column being clicked
             if (newDirection.HasValue)
             {

@@ -2,8 +2,8 @@
  * Keeps static stacks of windows keyed by a per-window id, so a top-level window and the dialogs
  * shown over it share one stack whose top is the owner of the next dialog. A non-modal window
  * joins its stack when it first becomes visible. ShowDialog pushes the dialog onto its owner's
- * stack and shades the owner, then pops it and removes the shade when the modal loop ends or Close
- * runs. Separately, a size-changed handler clamps the window to the screen, a window-procedure
+ * stack and shades the owner, then pops it and removes the shade when the modal loop ends or the
+ * dialog closes. Separately, a size-changed handler clamps the window to the screen, a window-procedure
  * hook rewrites the maximize bounds for the current monitor, and template edge parts start a
  * system resize by sending a syscommand message.
  */
@@ -58,9 +58,8 @@ namespace Torritix.Clarity.Controls {
         /// </summary>
         private static Dictionary<string, Stack<Torritix_Window>> __windowStacks = new Dictionary<string, Stack<Torritix_Window>>();
         /// <summary>
-        /// Assigned only when the first stack is ever created and never reassigned, even after
-        /// Close removes that stack's registry entry; ShowDialog with no id takes its top as the
-        /// owner.
+        /// Assigned when a stack is created while there is none, and cleared when a top-level
+        /// window of that stack closes; ShowDialog with no id takes its top as the owner.
         /// </summary>
         private static Stack<Torritix_Window> __defaultWindowStack = null;
         /// <summary>
@@ -70,7 +69,7 @@ namespace Torritix.Clarity.Controls {
         Stack<Torritix_Window> _windowStack = null;
 
         /// <summary>
-        /// Set only when a dialog is shown with a non-null owner; Close uses it to remove the
+        /// Set only when a dialog is shown with a non-null owner; OnClosed uses it to remove the
         /// owner's shade.
         /// </summary>
         Torritix_Window _owner = null;
@@ -238,7 +237,7 @@ namespace Torritix.Clarity.Controls {
 					_windowStack = new Stack<Torritix_Window>();
 					__windowStacks.Add(WindowStackId, _windowStack);
 
-					// Only the first stack ever created becomes the default.
+					// A new stack becomes the default only when there is none.
 					if (__defaultWindowStack == null)
 						__defaultWindowStack = _windowStack;
 				}
@@ -248,19 +247,19 @@ namespace Torritix.Clarity.Controls {
         }
 
         /// <summary>
-        /// Override of Close.
-        /// Close the Window. If the Window is modal, we need to clean up.
+        /// Runs however the Window closes: Close, the title bar or Alt+F4. If the Window is modal, we need to clean up.
         /// </summary>
-        public new void Close() {
+        protected override void OnClosed(EventArgs e) {
 			IsClosing = true;
 
-			// A top-level window drops its whole registry entry. The stack object stays reachable
-			// through its dialogs and, if it was first, through the default pointer.
+			// A top-level window drops its whole registry entry and, if its stack is the default,
+			// the default pointer. The stack object stays reachable through its dialogs only.
 			if (!IsModal) {  //Non-dialogs
 				// IsVisiChanged will setup a window stack when the window is open
 				// so we need to clean that up based on the id
 				if (_windowStack != null) {
 					__windowStacks.Remove(WindowStackId);
+					if (_windowStack == __defaultWindowStack) __defaultWindowStack = null;
 				}
 			} else {  //Dialog boxes
 				// Pop it off the dialog stack
@@ -270,7 +269,7 @@ namespace Torritix.Clarity.Controls {
 				}
 			}
 
-            base.Close();
+            base.OnClosed(e);
         }
 
 
@@ -294,11 +293,11 @@ namespace Torritix.Clarity.Controls {
 			
 			Torritix_Window owner = null;
 			// If a main window was shown first and a dialog is already open over it, Peek returns
-			// that dialog, so the new one nests on top. With no default stack yet, or an unknown
-			// id, the owner stays null and the dialog shows without stacking or shading.
-			if ( string.IsNullOrEmpty(windowStackId) && __defaultWindowStack != null) {
+			// that dialog, so the new one nests on top. With no default stack, an unknown id or an
+			// emptied stack, the owner stays null and the dialog shows without stacking or shading.
+			if ( string.IsNullOrEmpty(windowStackId) && __defaultWindowStack != null && __defaultWindowStack.Count > 0) {
 				owner = __defaultWindowStack.Peek();
-			} else if (!string.IsNullOrEmpty(windowStackId) && __windowStacks.ContainsKey(windowStackId)) {
+			} else if (!string.IsNullOrEmpty(windowStackId) && __windowStacks.ContainsKey(windowStackId) && __windowStacks[windowStackId].Count > 0) {
 				owner = __windowStacks[windowStackId].Peek();
 			}
 
@@ -382,7 +381,7 @@ namespace Torritix.Clarity.Controls {
 
 			// Remove the dialog from the stack.
             if (owner != null) { 
-                // Close may already have popped and removed the shade; this check skips that case
+                // OnClosed may already have popped and removed the shade; this check skips that case
                 // and also an empty stack.
                 if (_windowStack.Count > 0 && _windowStack.Peek() == this)
                 {

@@ -328,7 +328,8 @@ namespace Torritix.Clarity.Controls
             // its original position. We prevent starting a Move operation for 125ms after a double click on the header, so 
             // users can apply double click at a time
             _lastDoubleClickTickCount = System.Environment.TickCount;
-            DoMaximizeRestoreWindow();
+            // Like the maximize command, a double click does nothing while maximize is hidden or disabled
+            if (this.HasMaximize && this.IsMaximizeEnabled) DoMaximizeRestoreWindow();
             e.Handled = true;
         }
 
