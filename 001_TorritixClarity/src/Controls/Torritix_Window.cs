@@ -286,7 +286,7 @@ namespace Torritix.Clarity.Controls {
         /// Show as a dialog box owned by the top-most window on the specified window stack.
         /// </summary>
         /// <param name="windowStackId">The window stack to look on for the owner. If null or empty,
-        /// the first window shown.
+        /// the default window stack.
         /// </param>
         /// <returns></returns>
         public bool? ShowDialog(string windowStackId) {
