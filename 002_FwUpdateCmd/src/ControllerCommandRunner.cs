@@ -115,7 +115,7 @@ namespace FwUpdateCmd
 
             if (ControllerID_02 != null && Utilities.IsSupported(ControllerID_02))
             {
-                Console.WriteLine(controllers.ElementAt(1).Key);
+                Console.WriteLine(ControllerID_02);
             }
         }
 
@@ -184,9 +184,9 @@ namespace FwUpdateCmd
                 // The loop variable is unused. Every pass re-reads the controller list and picks
                 // the entry at position 0, so the reported version belongs to the first listed
                 // controller.
-                var ControllerID_02 = controllers.ElementAt(0).Key;
+                var ControllerID_01 = controllers.ElementAt(0).Key;
 
-                nvmVersion = Utilities.SafeGetVersion(() => GetController(ControllerID_02).GetCurrentFullNvmVersion());
+                nvmVersion = Utilities.SafeGetVersion(() => GetController(ControllerID_01).GetCurrentFullNvmVersion());
             }
 
             if ((nvmVersion.Split('.')[1]).Length == 1)

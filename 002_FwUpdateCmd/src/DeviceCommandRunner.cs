@@ -91,7 +91,7 @@ namespace FwUpdateCmd
                 }
             }
 
-            return (MyUUID);
+            return MyUUID;
         }
 
 
@@ -99,11 +99,11 @@ namespace FwUpdateCmd
 
         internal void EnumUpdatableDevices()
         {
-            var updateableDevices2 = from device in _devices
+            var updateableDevices = from device in _devices
                                     where device.Value.Updatable && (device.Value.ControllerId == null || Utilities.IsSupported(device.Value.ControllerId))
                                     select device.Value;
 
-            foreach (var device in updateableDevices2)
+            foreach (var device in updateableDevices)
             {
                 Console.WriteLine(device.UUID + "\t" + device.VendorId.ToString("X") + "\t" + device.ModelId.ToString("X") + "\t" + device.ControllerNum.ToString() + "/" + device.NumOfControllers.ToString());
             }
@@ -132,7 +132,7 @@ namespace FwUpdateCmd
             }
             catch (Exception exception)
             {
-                if (!((exception is TbtException) && (((TbtException)exception).ErrorCode == TbtStatus.TBT_STATUS_ACCESS_DENIED))
+                if (!(exception is TbtException tbtException && tbtException.ErrorCode == TbtStatus.TBT_STATUS_ACCESS_DENIED)
                     || !devicesNotOnTopology.Any())
                 {
                     throw exception;
@@ -184,7 +184,7 @@ namespace FwUpdateCmd
 
         internal void ReportSpecificNvmVersion(string[] args)
         {
-            string ProductSameStr = "";
+            string ProductNameStr = "";
             long NvmVersion = 0;
             string NvmVersionStr = " ";
 
@@ -192,22 +192,22 @@ namespace FwUpdateCmd
             {
                 case "ReportCableNvmVersion":
                     {
-                        ProductSameStr = "Torritix Thunderbolt Cable";
+                        ProductNameStr = "Torritix Thunderbolt Cable";
                         break;
                     }
                 case "ReportDockNvmVersion":
                     {
-                        ProductSameStr = "Torritix Thunderbolt Dock";
+                        ProductNameStr = "Torritix Thunderbolt Dock";
                         break;
                     }
                 case "ReportSysNvmVersion":
                     {
-                        ProductSameStr = "Thunderbolt Controller";
+                        ProductNameStr = "Thunderbolt Controller";
                         break;
                     }
                 case "ReportSalomonNvmVersion":
                     {
-                        ProductSameStr = "WD19TB Thunderbolt Dock";
+                        ProductNameStr = "WD19TB Thunderbolt Dock";
                         break;
                     }
                 default:
@@ -216,7 +216,7 @@ namespace FwUpdateCmd
                     }
             }
 
-            if (ProductSameStr.CompareTo("Thunderbolt Controller") == 0)
+            if (ProductNameStr.CompareTo("Thunderbolt Controller") == 0)
             {
                 foreach (var controller in SdkTbtController.GetControllers())
                 {
@@ -228,7 +228,7 @@ namespace FwUpdateCmd
             {
                 foreach (var device in _devices)
                 {
-                    if (device.Value.ModelName.CompareTo(ProductSameStr) == 0)
+                    if (device.Value.ModelName.CompareTo(ProductNameStr) == 0)
                     {
                         NvmVersion = device.Value.GetCurrentNvmVersion();
                         NvmVersionStr = device.Value.GetCurrentFullNvmVersion();
@@ -269,15 +269,13 @@ namespace FwUpdateCmd
             }
             catch (Exception exception)
             {
-                if (!((exception is TbtException) && (((TbtException)exception).ErrorCode == TbtStatus.TBT_STATUS_ACCESS_DENIED))
+                if (!(exception is TbtException tbtException && tbtException.ErrorCode == TbtStatus.TBT_STATUS_ACCESS_DENIED)
                     || !devicesNotOnTopology.Any())
                 {
                     Console.WriteLine("FWUpdateSalomon(): GetControllers failed to find any TBT Driver");
                     throw exception;
                 }
             }
-
-            MyUUID = "";
 
             if (devicesNotOnTopology.Any())
             {
@@ -506,21 +504,21 @@ namespace FwUpdateCmd
                 ArrayImgMinor.ToString("d")
                 );
 
-            int NoNeedUpdateFW = 0;
+            int NeedUpdateFW = 0;
 
             if (ArrayImgMajor > ArrayMajor)
             {
-                NoNeedUpdateFW = 1;
+                NeedUpdateFW = 1;
             }
             else if (ArrayImgMajor == ArrayMajor)
             {
                 if (ArrayImgMinor > ArrayMinor)
                 {
-                    NoNeedUpdateFW = 1;
+                    NeedUpdateFW = 1;
                 }
             }
 
-            if (NoNeedUpdateFW == 0)
+            if (NeedUpdateFW == 0)
             {
                 Console.WriteLine("NVM is same version or newer than image...");
 

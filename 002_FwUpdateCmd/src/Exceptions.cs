@@ -53,7 +53,7 @@ namespace FwUpdateCmd
     [Serializable()]
     public class ReportNvmVersionException : FwUpdateExceptions
     {
-        public int Version = 10;
+        public int Version = (int)FUErrorCodes.NvmVersionExceptionCode;
         public ReportNvmVersionException(string message) : base(message) { ErrorCode = FUErrorCodes.NvmVersionExceptionCode; }
     }
 

@@ -35,9 +35,8 @@ namespace FwUpdateCmd
                     }
 
                 }
-                string[] array = list.ToArray();
 
-                FwUpdateCMD.FwUpdateCMD.Start(array);
+                FwUpdateCMD.FwUpdateCMD.Start(list.ToArray());
                 if (Environment.ExitCode != 0)
                 {
                     Environment.ExitCode = 0;
@@ -59,10 +58,10 @@ namespace FwUpdateCmd
                 Environment.ExitCode = (int)ffEx.ErrorCode;
                 return Environment.ExitCode;
             }
-            catch (FUArgumentException omgEx)
+            catch (FUArgumentException fuaEx)
             {
-                Console.WriteLine(omgEx.Message);
-                Environment.ExitCode = (int)omgEx.ErrorCode;
+                Console.WriteLine(fuaEx.Message);
+                Environment.ExitCode = (int)fuaEx.ErrorCode;
                 return Environment.ExitCode;
             }
 
@@ -72,10 +71,10 @@ namespace FwUpdateCmd
                 Environment.ExitCode = (int)nscEx.ErrorCode;
                 return Environment.ExitCode;
             }
-            catch (FULoadControllerException omgEx)
+            catch (FULoadControllerException flcEx)
             {
-                Console.WriteLine(omgEx.Message);
-                Environment.ExitCode = (int)omgEx.ErrorCode;
+                Console.WriteLine(flcEx.Message);
+                Environment.ExitCode = (int)flcEx.ErrorCode;
                 return Environment.ExitCode;
             }
             catch (UpdateFirmwareSameVersionException suvEx)
