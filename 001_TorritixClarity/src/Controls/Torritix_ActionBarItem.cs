@@ -46,9 +46,8 @@ namespace Torritix.Clarity.Controls
         /// </summary>
         private void EvalIsOverflowAction()
         {
-            if (Parent is Torritix_ActionBar)
+            if (Parent is Torritix_ActionBar actionBar)
             {
-                var actionBar = (Torritix_ActionBar)Parent;
                 IsOverflowAction = actionBar.OverflowItems.Contains(this);
             }
             else

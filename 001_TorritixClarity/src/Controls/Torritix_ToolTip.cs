@@ -123,10 +123,10 @@ namespace Torritix.Clarity.Controls {
 
             if (_topTail != null && _bottomTail != null && PlacementTarget != null) {
                 // Get position of placement target
-                Point placementTargetCenter = PlacementTarget.TranslatePoint(__origin, this);
+                Point placementTargetPosition = PlacementTarget.TranslatePoint(__origin, this);
 
                 // If the target is below us...
-                if (placementTargetCenter.Y >= 0) {
+                if (placementTargetPosition.Y >= 0) {
                     // A non-negative translated Y means the target's corner is at or below the
                     // tooltip's top edge, so the tail is drawn on the bottom.
                     _topTail.Visibility = Visibility.Hidden;
@@ -136,9 +136,9 @@ namespace Torritix.Clarity.Controls {
                     // 200, offset 10, tail 20: a target at X 185 gives 205 > 190, so xPos is 170;
                     // a target at X 50 stays 50; a target at X -30 is clamped to 0 on the next
                     // line.
-                    double xPos = ((placementTargetCenter.X + _bottomTail.ActualWidth) > (this.ActualWidth - HorizontalOffset))
+                    double xPos = ((placementTargetPosition.X + _bottomTail.ActualWidth) > (this.ActualWidth - HorizontalOffset))
                                         ? (this.ActualWidth - HorizontalOffset - _bottomTail.ActualWidth)
-                                        : placementTargetCenter.X;
+                                        : placementTargetPosition.X;
                     if (xPos < 0) { xPos = 0; }
 
                     // A render transform moves the tail without changing layout, so the tooltip's
@@ -149,9 +149,9 @@ namespace Torritix.Clarity.Controls {
                     _topTail.Visibility = Visibility.Visible;
 
                     // Same clamp as the bottom tail, using the top tail's width.
-                    double xPos = ((placementTargetCenter.X + _topTail.ActualWidth) > (this.ActualWidth - HorizontalOffset))
+                    double xPos = ((placementTargetPosition.X + _topTail.ActualWidth) > (this.ActualWidth - HorizontalOffset))
                                         ? (this.ActualWidth - HorizontalOffset - _topTail.ActualWidth)
-                                        : placementTargetCenter.X;
+                                        : placementTargetPosition.X;
                     if (xPos < 0) { xPos = 0; }
 
                     _topTail.RenderTransform = new TranslateTransform(xPos, 0);

@@ -181,7 +181,7 @@ namespace Torritix.Clarity.Controls {
             // A fresh GUID gives each top-level window its own stack; subclasses can replace it
             // through the protected setter before the window is shown.
             WindowStackId = Guid.NewGuid().ToString();
-            SizeChanged += new SizeChangedEventHandler(HandelSizeChanged);
+            SizeChanged += new SizeChangedEventHandler(HandleSizeChanged);
 
             IsClosing = false;
             IsModal = false;
@@ -207,7 +207,7 @@ namespace Torritix.Clarity.Controls {
         }
 
         /// <summary>
-        /// Set by ShowDialog(owner). Close uses it to choose between popping the dialog and
+        /// Set by ShowDialog(owner). OnClosed uses it to choose between popping the dialog and
         /// removing the registry entry, and HandleIsVisibleChanged uses it to skip stack setup for
         /// dialogs.
         /// </summary>
@@ -255,7 +255,7 @@ namespace Torritix.Clarity.Controls {
 			// A top-level window drops its whole registry entry and, if its stack is the default,
 			// the default pointer. The stack object stays reachable through its dialogs only.
 			if (!IsModal) {  //Non-dialogs
-				// IsVisiChanged will setup a window stack when the window is open
+				// HandleIsVisibleChanged will setup a window stack when the window is open
 				// so we need to clean that up based on the id
 				if (_windowStack != null) {
 					__windowStacks.Remove(WindowStackId);
@@ -438,7 +438,7 @@ namespace Torritix.Clarity.Controls {
         /// When the window is sized to something bigger than the available space,
         /// shrink the window to the available space.
         /// </summary>
-        void HandelSizeChanged(object sender, SizeChangedEventArgs e) {
+        void HandleSizeChanged(object sender, SizeChangedEventArgs e) {
             // With auto-shrink off, the window may stay larger than the screen.
             if (!AutoShrinkToDisplaySize) {
                 return;

@@ -59,7 +59,7 @@ namespace Torritix.Clarity.Controls
         }
 
         public static readonly DependencyProperty HasMaximizeProperty =
-            DependencyProperty.Register("HasMaximize", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata((bool)true));
+            DependencyProperty.Register("HasMaximize", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata(true));
 
         public bool HasMaximize
         {
@@ -87,7 +87,7 @@ namespace Torritix.Clarity.Controls
             
         public static readonly DependencyProperty IsMaximizeEnabledProperty = 
             DependencyProperty.Register("IsMaximizeEnabled", typeof(bool), typeof(Torritix_WindowHeader), 
-            new FrameworkPropertyMetadata((bool)true, new PropertyChangedCallback(OnIsEnabledChanged)));
+            new FrameworkPropertyMetadata(true, new PropertyChangedCallback(OnIsEnabledChanged)));
 
         public bool IsMaximizeEnabled
         {
@@ -96,7 +96,7 @@ namespace Torritix.Clarity.Controls
         }
 
         public static readonly DependencyProperty HasMinimizeProperty =
-            DependencyProperty.Register("HasMinimize", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata((bool)true));
+            DependencyProperty.Register("HasMinimize", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata(true));
 
         public bool HasMinimize
         {
@@ -115,7 +115,7 @@ namespace Torritix.Clarity.Controls
       
         public static readonly DependencyProperty IsMinimizeEnabledProperty = 
             DependencyProperty.Register("IsMinimizeEnabled", typeof(bool), typeof(Torritix_WindowHeader), 
-            new FrameworkPropertyMetadata((bool)true, new PropertyChangedCallback(OnIsEnabledChanged)));
+            new FrameworkPropertyMetadata(true, new PropertyChangedCallback(OnIsEnabledChanged)));
 
         public bool IsMinimizeEnabled
         {
@@ -124,7 +124,7 @@ namespace Torritix.Clarity.Controls
         }
 
         public static readonly DependencyProperty HasHelpProperty =
-            DependencyProperty.Register("HasHelp", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata((bool)true));
+            DependencyProperty.Register("HasHelp", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata(true));
 
         public bool HasHelp
         {
@@ -142,7 +142,7 @@ namespace Torritix.Clarity.Controls
         }
 
         public static readonly DependencyProperty HasSettingsProperty =
-            DependencyProperty.Register("HasSettings", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata((bool)true));
+            DependencyProperty.Register("HasSettings", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata(true));
 
         public bool HasSettings
         {
@@ -160,7 +160,7 @@ namespace Torritix.Clarity.Controls
         }
 
         public static readonly DependencyProperty HasCloseProperty =
-            DependencyProperty.Register("HasClose", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata((bool)true));
+            DependencyProperty.Register("HasClose", typeof(bool), typeof(Torritix_WindowHeader), new FrameworkPropertyMetadata(true));
 
         public bool HasClose
         {
@@ -179,7 +179,7 @@ namespace Torritix.Clarity.Controls
             
         public static readonly DependencyProperty IsCloseEnabledProperty = 
             DependencyProperty.Register("IsCloseEnabled", typeof(bool), typeof(Torritix_WindowHeader), 
-            new FrameworkPropertyMetadata((bool)true, new PropertyChangedCallback(OnIsEnabledChanged)));
+            new FrameworkPropertyMetadata(true, new PropertyChangedCallback(OnIsEnabledChanged)));
              
         public bool IsCloseEnabled
         {

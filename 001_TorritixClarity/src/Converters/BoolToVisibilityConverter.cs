@@ -33,7 +33,7 @@ namespace Torritix.Clarity.Converters
         {
             // Only a value equal to ValueTrueResult maps back to true, so with the defaults both
             // Collapsed and Hidden give false.
-            return ((ValueTrueResult.Equals(value)) ? true : false);
+            return ValueTrueResult.Equals(value);
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
